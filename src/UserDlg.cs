@@ -304,8 +304,6 @@ namespace SELLELOR.Applications.MonitoringFolder.GUI
             // check a windows authorized account
             if (!isUserValid(accountNameInput))
             {
-                this.errorProvider1.BlinkRate = 0;
-                this.errorProvider2.BlinkRate = 0;
                 this.errorProvider1.BlinkStyle = ErrorBlinkStyle.NeverBlink;
                 this.errorProvider2.BlinkStyle = ErrorBlinkStyle.NeverBlink;
                 this.errorProvider1.SetError(labelUsername, MonitoringFolderDlg.resmgr.GetString("exc_unknown_user"));
@@ -320,8 +318,6 @@ namespace SELLELOR.Applications.MonitoringFolder.GUI
             
             if (showExistError)
             {
-                this.errorProvider1.BlinkRate = 0;
-                this.errorProvider2.BlinkRate = 0;
                 this.errorProvider1.BlinkStyle = ErrorBlinkStyle.NeverBlink;
                 this.errorProvider2.BlinkStyle = ErrorBlinkStyle.NeverBlink;
                 this.errorProvider1.SetError(labelUsername, MonitoringFolderDlg.resmgr.GetString("exc_list_overwrite_combination"));
