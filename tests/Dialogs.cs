@@ -28,15 +28,10 @@ namespace SELLELOR.Applications.MonitoringFolder.GUI.Tests
             return result;
         }
 
-        public static TextBox Box(Form dlg, string name)
-        {
-            return (TextBox)dlg.Controls[name];
-        }
-
         /// <summary>Clears the box and types the text into it key by key.</summary>
         public static void Type(Form dlg, string name, string text)
         {
-            TextBox box = Box(dlg, name);
+            TextBox box = (TextBox)dlg.Controls[name];
             box.Clear();
             MethodInfo wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance);
             foreach (char c in text)
