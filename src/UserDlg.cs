@@ -351,11 +351,11 @@ namespace SELLELOR.Applications.MonitoringFolder.GUI
                 // ignored.
                 if (this.DialogTitle.Equals(MonitoringFolderDlg.resmgr.GetString("ADD_USER_TITLE")))
                 {
-                    Help.ShowHelp(new Form(), chmPath, HelpNavigator.Topic, "107845.html");
+                    Help.ShowHelp(this, chmPath, HelpNavigator.Topic, "107845.html");
                 }
                 else if (this.DialogTitle.Equals(MonitoringFolderDlg.resmgr.GetString("EDIT_USER_TITLE")))
                 {
-                    Help.ShowHelp(new Form(), chmPath, HelpNavigator.Topic, "107874.html");
+                    Help.ShowHelp(this, chmPath, HelpNavigator.Topic, "107874.html");
                 }
 
                 
