@@ -249,11 +249,7 @@ namespace SELLELOR.Applications.MonitoringFolder.GUI
 
         private Boolean isUserValid(string accountName) {
 
-            byte[] sidBuffAll;
-
-            sidBuffAll = CreateSidBinary(accountName);
-
-            if (sidBuffAll == null) return false;
+            if (CreateSidBinary(accountName) == null) return false;
                 return true;
         }
 
